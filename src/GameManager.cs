@@ -208,7 +208,7 @@ public class GameManager : SingletonComponent<GameManager>{
 				if(!string.IsNullOrEmpty(_sceneData.LevelName)) {
 					// The level name is a localization key. It is trimmed before lookup, and the
 					// activity update is skipped when the name is empty.
-					SingletonComponent<Platforms.GenericPlatformWrapper>.Instance.AchievementsAndServicesModule.UpdatePlayerActivity(Platforms.EPlayerActivity.PA_LEVEL, new string[] {LocalizationManager.GetLocalizedValue(_sceneData.LevelName.Trim())});
+					SingletonComponent<Platforms.GenericPlatformWrapper>.Instance.AchievementsAndServicesModule.UpdatePlayerActivity(Platforms.EPlayerActivity.PA_PLAYING_LEVEL, new string[] {LocalizationManager.GetLocalizedValue(_sceneData.LevelName.Trim())});
 				}
 			}
 		} else {
@@ -258,7 +258,7 @@ public class GameManager : SingletonComponent<GameManager>{
 		})) {
 			// if scene load is going to be executed update the current level, otherwise it might be triggered more than once
 			CurrentLevel = FearfulSymmetry.ELevels.LVL_UNDEFINED;
-			SingletonComponent<Platforms.GenericPlatformWrapper>.Instance.AchievementsAndServicesModule.UpdatePlayerActivity(Platforms.EPlayerActivity.PA_MAINMENU, new string[] {});
+			SingletonComponent<Platforms.GenericPlatformWrapper>.Instance.AchievementsAndServicesModule.UpdatePlayerActivity(Platforms.EPlayerActivity.PA_IN_MENUS, new string[] {});
 		}
 	}
 	

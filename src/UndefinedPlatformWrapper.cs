@@ -13,7 +13,7 @@ public class SavedData_Undefined : SaveSystem.SaveData {
 	override public void LoadFromFile( System.Action onLoaded = null ) {
 		this.IsFullyLoaded = false;
 
-		this.ClearSaveState( bInitializeWithCorrectValues: false );
+		this.ClearSaveState( bDeleteSavedData: false );
 
 		this.IsFullyLoaded = true;
 		if( onLoaded != null ) {
