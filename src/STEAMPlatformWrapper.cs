@@ -55,6 +55,8 @@ public class STEAMPlatformWrapper : GenericPlatformWrapper
         // Set all local variables
         m_oSaveDataState = new SavedData_STEAM();
         m_oAchievAndServices = new AchievementsAndServices_STEAM();
+        m_oUserDisplayInfos = new UserInfoDisplay_STEAM();
+        m_oUserDisplayInfos.Initialize();
 
         // The caller is told of success only after the save file has loaded, so saved data is
         // ready when the callback runs.
