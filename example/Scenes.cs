@@ -141,7 +141,8 @@ public static class Scenes
     }
 
     /// <summary>
-    /// The overlay's panels, each shown by its event and closed by the overlay itself.
+    /// The overlay's panels, hidden in the prefab, each shown by its event and closed by the
+    /// overlay itself.
     /// </summary>
     private static void BuildOverlayPrefab()
     {
@@ -150,31 +151,31 @@ public static class Scenes
         SharedOverlay overlay = Add<SharedOverlay>(ms_goOverlayPrefab, ("m_canvasComponent", canvas), ("m_sRenderCameraTag", kCameraTag), ("m_sRenderLayer", "UI"));
         Transform root = ms_goOverlayPrefab.transform;
 
-        GameObject goPause = Panel("PausePanel", root);
+        GameObject goPause = Panel("PausePanel", root, false);
         AddText(Create("PauseTitle", goPause.transform), "UI_Paused");
         AddButton(Create("ResumeButton", goPause.transform), "btn_resume", overlay, "Callback_Resume");
         AddButton(Create("PauseToMapButton", goPause.transform), "btn_map", overlay, "Callback_ToMap");
         AddButton(Create("PauseToMenuButton", goPause.transform), "btn_menu", overlay, "Callback_ToMenu");
 
-        GameObject goCompleted = Panel("CompletedPanel", root);
+        GameObject goCompleted = Panel("CompletedPanel", root, false);
         AddText(Create("CompletedTitle", goCompleted.transform), "UI_LevelCompleted");
         GameObject goContinue = Create("ContinueButton", goCompleted.transform);
         AddButton(goContinue, "btn_continue", overlay, "Callback_Continue");
         Text textContinue = AddText(goContinue, "UI_BackToMap");
         Add<BackToMapLocalizationIdChange>(goContinue, ("m_textComponent", textContinue), ("m_strOverrideKey", "UI_BackToBonusMap"));
 
-        GameObject goFailed = Panel("FailedPanel", root);
+        GameObject goFailed = Panel("FailedPanel", root, false);
         AddText(Create("FailedTitle", goFailed.transform), "UI_LevelFailed");
         AddButton(Create("RetryButton", goFailed.transform), "btn_retry", overlay, "Callback_Retry");
         AddButton(Create("FailedToMapButton", goFailed.transform), "btn_map", overlay, "Callback_ToMap");
 
-        GameObject goController = Panel("ControllerPanel", root);
+        GameObject goController = Panel("ControllerPanel", root, false);
         AddText(Create("ControllerMessage", goController.transform), "UI_ControllerDisconnected");
 
-        GameObject goPopUp = Panel("PopUpPanel", root);
+        GameObject goPopUp = Panel("PopUpPanel", root, false);
         Text textPopUp = AddText(Create("PopUpMessage", goPopUp.transform), string.Empty);
 
-        GameObject goTop = Panel("TopMessage", root);
+        GameObject goTop = Panel("TopMessage", root, false);
         Text textTop = AddText(goTop, string.Empty);
 
         Host.Set(overlay, "m_goaChildren", new GameObject[] { goPause, goCompleted, goFailed, goController, goPopUp, goTop });
@@ -392,7 +393,7 @@ public static class Scenes
     /// <summary>
     /// A column from the start door (0,-3) up to the end (0,2). The first level has a token off
     /// the path at (1,0); the second the spouting plant watching (0,0), the ghost at (0,1), a
-    /// proximity tile and a destroyable one.
+    /// proximity tile at (-1,-1) and a destroyable one.
     /// </summary>
     private static void BuildLevel(bool bObstacles, bool bBonus = false)
     {
@@ -453,8 +454,8 @@ public static class Scenes
             Host.Set(ghost, "m_animatorComp", ghostAnimator);
             Host.Set(ghost, "m_bStartsActive", false);
 
-            TileAt<TestProximity>(tileMap, "Proximity", 1, -1);
-            Host.Set(TileAt<TestTileDestroyable>(tileMap, "Destroyable", -1, -2), "m_animatorComp", Create("DestroyableAnimator").AddComponent<Animator>());
+            TileAt<TestProximity>(tileMap, "Proximity", -1, -1);
+            Host.Set(TileAt<TestTileDestroyable>(tileMap, "Destroyable", 1, -2), "m_animatorComp", Create("DestroyableAnimator").AddComponent<Animator>());
         }
     }
 
