@@ -204,6 +204,9 @@ public static class Scenes
         goKeyHint.AddComponent<Text>().text = "[Enter] Select";
         Add<ShowWithInputDevice>(ms_goInputPrefab, ("m_eInputDeviceRequired", EInputDevice.D_PAD), ("m_goaTargets", new GameObject[] { goPadHint }));
         Add<ShowWithInputDevice>(ms_goInputPrefab, ("m_eInputDeviceRequired", EInputDevice.D_KEYBOARD), ("m_goaTargets", new GameObject[] { goKeyHint }));
+        GameObject goSafeArea = Create("SafeArea", ms_goInputPrefab.transform);
+        goSafeArea.AddComponent<SafeArea.SafeAreaMain>().m_Platform = SafeArea.Platforms.Native1080p;
+        Create("SafeAreaView", goSafeArea.transform).AddComponent<SafeArea.SafeAreaGame>();
     }
 
     private static void BuildProjectilePrefab()
