@@ -8,16 +8,6 @@ public class LocalizationTests
     private static readonly Lazy<LocalizationManager> ms_manager = new Lazy<LocalizationManager>(() =>
         LocalizationManager.Instance ?? new GameObject("LocalizationTests").AddComponent<LocalizationManager>());
 
-    private static string Capture(Action action)
-    {
-        TextWriter previous = System.Console.Out;
-        StringWriter writer = new StringWriter();
-        System.Console.SetOut(writer);
-        try { action(); }
-        finally { System.Console.SetOut(previous); }
-        return writer.ToString();
-    }
-
     /// <summary>
     /// Writes the lines to a uniquely named file in StreamingAssets, loads it and deletes it.
     /// </summary>
@@ -26,13 +16,8 @@ public class LocalizationTests
         string sName = "LocalizationTests_" + Guid.NewGuid().ToString("N") + ".txt";
         string sPath = Path.Combine(Application.streamingAssetsPath, sName);
         File.WriteAllLines(sPath, lines);
-        try { return Capture(() => ms_manager.Value.LoadLocalizedText(sName)); }
+        try { return Log.Capture(() => ms_manager.Value.LoadLocalizedText(sName)); }
         finally { File.Delete(sPath); }
-    }
-
-    private static int Count(string text, string part)
-    {
-        return text.Split(part).Length - 1;
     }
 
     [Fact]
@@ -43,7 +28,7 @@ public class LocalizationTests
         Assert.Equal("Hello, world", LocalizationManager.GetLocalizedValue("title"));
         Assert.Equal("", LocalizationManager.GetLocalizedValue("empty"));
         Assert.Equal("one", LocalizationManager.GetLocalizedValue("last"));
-        Assert.Equal(2, Count(log, "Unable to parse key/value"));
+        Assert.Equal(2, ExampleRun.Count(log, "Unable to parse key/value"));
         Assert.Contains("dictionary contains: 3 entries", log);
     }
 
@@ -62,7 +47,7 @@ public class LocalizationTests
     [Fact]
     public void TheGamesLanguageFileLoadsWithoutErrors()
     {
-        string log = Capture(() => ms_manager.Value.LoadLocalizedText("Language_eng.txt"));
+        string log = Log.Capture(() => ms_manager.Value.LoadLocalizedText("Language_eng.txt"));
 
         Assert.DoesNotContain("Error: ", log);
         Assert.Contains("LOCALIZATIONMANAGER: Data loaded", log);

@@ -22,16 +22,6 @@ public class PoolTests
         return pool;
     }
 
-    private static string Capture(Action action)
-    {
-        TextWriter previous = Console.Out;
-        StringWriter writer = new StringWriter();
-        Console.SetOut(writer);
-        try { action(); }
-        finally { Console.SetOut(previous); }
-        return writer.ToString();
-    }
-
     [Fact]
     public void GetHandsOutEachObjectOnceUntilEmptyAndFreeGivesItBack()
     {
@@ -47,7 +37,7 @@ public class PoolTests
         Assert.Null(pool.Get());
 
         first.gameObject.SetActive(true);
-        string log = Capture(() => pool.Free(first));
+        string log = Log.Capture(() => pool.Free(first));
         Assert.Equal("", log);
         Assert.False(first.gameObject.activeSelf);
         Assert.Same(first, pool.Get());
@@ -65,7 +55,7 @@ public class PoolTests
         foreign.gameObject.SetActive(true);
         pool.Free(taken);
 
-        string log = Capture(() => { pool.Free(taken); pool.Free(foreign); });
+        string log = Log.Capture(() => { pool.Free(taken); pool.Free(foreign); });
 
         Assert.Contains("Error: POOL: the object of type FearfulSymmetry.FFProjectile being released is possessed by the pool but it's already free.", log);
         Assert.Contains("Error: POOL: the object of type FearfulSymmetry.FFProjectile being released is not possessed by the pool PoolTests pool.", log);

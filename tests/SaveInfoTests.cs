@@ -6,16 +6,6 @@ using Xunit;
 
 public class SaveInfoTests
 {
-    private static string Capture(Action action)
-    {
-        TextWriter previous = Console.Out;
-        StringWriter writer = new StringWriter();
-        Console.SetOut(writer);
-        try { action(); }
-        finally { Console.SetOut(previous); }
-        return writer.ToString();
-    }
-
     [Fact]
     public void LevelMasksMergeWithOrAndAnyBitMatches()
     {
@@ -86,7 +76,7 @@ public class SaveInfoTests
         data.InfoList.RemoveAll(info => info is VolumeSettingsInfo);
         VolumeSettingsInfo volume = null;
 
-        string log = Capture(() => volume = data.GetInfo<VolumeSettingsInfo>());
+        string log = Log.Capture(() => volume = data.GetInfo<VolumeSettingsInfo>());
 
         Assert.Contains("Warning: SAVEDATA: Data of type SaveSystem.VolumeSettingsInfo is not in the save file.", log);
         Assert.Equal(0.5f, volume.GetVolume(VolumeSettingsInfo.EVolumeGroups.VOL_MUSIC));
@@ -119,7 +109,7 @@ public class SaveInfoTests
         volume.SetVolume(VolumeSettingsInfo.EVolumeGroups.VOL_MASTER, 0.25f);
         float missing = 0;
 
-        string log = Capture(() => missing = volume.GetVolume(VolumeSettingsInfo.EVolumeGroups.VOL_NONE));
+        string log = Log.Capture(() => missing = volume.GetVolume(VolumeSettingsInfo.EVolumeGroups.VOL_NONE));
 
         Assert.Equal(1f, volume.GetVolume(VolumeSettingsInfo.EVolumeGroups.VOL_SFX));
         Assert.Equal(0f, volume.GetVolume(VolumeSettingsInfo.EVolumeGroups.VOL_MUSIC));

@@ -25,16 +25,6 @@ public class SavedDataTests : IDisposable
 
     private string SaveFile => Path.Combine(m_sFolder, "SaveFile.sav");
 
-    private static string Capture(Action action)
-    {
-        TextWriter previous = Console.Out;
-        StringWriter writer = new StringWriter();
-        Console.SetOut(writer);
-        try { action(); }
-        finally { Console.SetOut(previous); }
-        return writer.ToString();
-    }
-
     [Fact]
     public void ASaveThenALoadGivesTheSameProgress()
     {
@@ -50,7 +40,7 @@ public class SavedDataTests : IDisposable
 
         SavedData_STEAM loaded = new SavedData_STEAM();
         bool bCalledBack = false;
-        string log = Capture(() => loaded.LoadFromFile(() => bCalledBack = true));
+        string log = Log.Capture(() => loaded.LoadFromFile(() => bCalledBack = true));
 
         Assert.DoesNotContain("Warning", log);
         Assert.True(bCalledBack && loaded.IsFullyLoaded);
@@ -88,7 +78,7 @@ public class SavedDataTests : IDisposable
             data.GetInfo<VolumeSettingsInfo>().SetVolume(VolumeSettingsInfo.EVolumeGroups.VOL_MASTER, 1f);
             bool bCalledBack = false;
 
-            string log = Capture(() => data.LoadFromFile(() => bCalledBack = true));
+            string log = Log.Capture(() => data.LoadFromFile(() => bCalledBack = true));
 
             Assert.Contains("Warning: SAVESYSTEM: Failed to deserialize", log);
             Assert.True(bCalledBack && data.IsFullyLoaded);
