@@ -116,37 +116,23 @@ public class GridTests
         TileStepEvents up = Place<TileStepEvents>(map, 0, 1);
         TileStepEvents down = Place<TileStepEvents>(map, 0, -1);
         TileCheckpoint checkpoint = Place<TileCheckpoint>(map, 0, 0);
+        TileCheckpoint_End end = Place<TileCheckpoint_End>(map, 0, 0);
+        TileCheckpoint_Start start = Place<TileCheckpoint_Start>(map, 0, 0);
 
-        foreach (var (direction, expected) in new[] { (EDirection.DIR_NONE, own), (EDirection.DIR_LEFT, left), (EDirection.DIR_RIGHT, right), (EDirection.DIR_UP, up), (EDirection.DIR_DOWN, down) })
+        // Step-in and step-out listen to the neighbour in the direction; the end's arrival to its
+        // own tile and the opposite neighbour; the start's arrival follows its step-in.
+        foreach (var (direction, expected, opposite) in new[] { (EDirection.DIR_NONE, own, own), (EDirection.DIR_LEFT, left, right),
+            (EDirection.DIR_RIGHT, right, left), (EDirection.DIR_UP, up, down), (EDirection.DIR_DOWN, down, up) })
         {
             Host.Set(checkpoint, "m_eTriggeringTileDirection", direction);
             Assert.Equal(new[] { expected }, checkpoint.GetTilesToSubscribeOnStepIn(map));
             Assert.Equal(new[] { expected }, checkpoint.GetTilesToSubscribeOnStepOut(map));
             Assert.Empty(checkpoint.GetTilesToSubscribeOnArrival(map));
-        }
-    }
-
-    [Fact]
-    public void EndArrivalListensToItsTileAndTheOppositeSideWhileStartArrivalFollowsStepIn()
-    {
-        TileMap.TileMap map = NewMap<TileMap.TileMap>(4, 4);
-        TileStepEvents own = Place<TileStepEvents>(map, 0, 0);
-        TileStepEvents left = Place<TileStepEvents>(map, -1, 0);
-        TileStepEvents right = Place<TileStepEvents>(map, 1, 0);
-        TileStepEvents up = Place<TileStepEvents>(map, 0, 1);
-        TileStepEvents down = Place<TileStepEvents>(map, 0, -1);
-        TileCheckpoint_End end = Place<TileCheckpoint_End>(map, 0, 0);
-        TileCheckpoint_Start start = Place<TileCheckpoint_Start>(map, 0, 0);
-
-        foreach (var (direction, opposite) in new[] { (EDirection.DIR_LEFT, right), (EDirection.DIR_RIGHT, left), (EDirection.DIR_UP, down), (EDirection.DIR_DOWN, up) })
-        {
             Host.Set(end, "m_eTriggeringTileDirection", direction);
             Assert.Equal(new[] { own, opposite }, end.GetTilesToSubscribeOnArrival(map));
             Host.Set(start, "m_eTriggeringTileDirection", direction);
-            Assert.Equal(start.GetTilesToSubscribeOnStepIn(map), start.GetTilesToSubscribeOnArrival(map));
+            Assert.Equal(new[] { expected }, start.GetTilesToSubscribeOnArrival(map));
         }
-        Host.Set(end, "m_eTriggeringTileDirection", EDirection.DIR_NONE);
-        Assert.Equal(new[] { own, own }, end.GetTilesToSubscribeOnArrival(map));
     }
 
     [Fact]
