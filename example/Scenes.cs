@@ -10,6 +10,7 @@ using Rewired.Integration.UnityUI;
 using TileMap;
 using UnityEngine;
 using UnityEngine.Audio;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -178,16 +179,17 @@ public static class Scenes
         GameObject goTop = Panel("TopMessage", root, false);
         Text textTop = AddText(goTop, string.Empty);
 
+        void Wire(string sEvent, Object target, string method, object argument = null) { Host.AddPersistentListener(Host.Get<UnityEventBase>(overlay, sEvent), target, method, argument); }
         Host.Set(overlay, "m_goaChildren", new GameObject[] { goPause, goCompleted, goFailed, goController, goPopUp, goTop });
-        Host.AddPersistentListener(Host.Get<UnityEngine.Events.UnityEventBase>(overlay, "OnPauseEvent"), goPause, "SetActive", true);
-        Host.AddPersistentListener(Host.Get<UnityEngine.Events.UnityEventBase>(overlay, "OnLevelCompletedEvent"), goCompleted, "SetActive", true);
-        Host.AddPersistentListener(Host.Get<UnityEngine.Events.UnityEventBase>(overlay, "OnLevelFailedEvent"), goFailed, "SetActive", true);
-        Host.AddPersistentListener(Host.Get<UnityEngine.Events.UnityEventBase>(overlay, "OnControllerDisconnectedEvent"), goController, "SetActive", true);
-        Host.AddPersistentListener(Host.Get<UnityEngine.Events.UnityEventBase>(overlay, "OnControllerReconnectedEvent"), goController, "SetActive", false);
-        Host.AddPersistentListener(Host.Get<UnityEngine.Events.UnityEventBase>(overlay, "OnPopUpMessageEvent"), goPopUp, "SetActive", true);
-        Host.AddPersistentListener(Host.Get<UnityEngine.Events.UnityEventBase>(overlay, "OnPopUpMessageEvent"), textPopUp.GetComponent<LocalizedText>(), "SetLocalizedText");
-        Host.AddPersistentListener(Host.Get<UnityEngine.Events.UnityEventBase>(overlay, "OnTopLevelMeassageEvent"), goTop, "SetActive", true);
-        Host.AddPersistentListener(Host.Get<UnityEngine.Events.UnityEventBase>(overlay, "OnTopLevelMeassageEvent"), textTop.GetComponent<LocalizedText>(), "SetLocalizedText");
+        Wire("OnPauseEvent", goPause, "SetActive", true);
+        Wire("OnLevelCompletedEvent", goCompleted, "SetActive", true);
+        Wire("OnLevelFailedEvent", goFailed, "SetActive", true);
+        Wire("OnControllerDisconnectedEvent", goController, "SetActive", true);
+        Wire("OnControllerReconnectedEvent", goController, "SetActive", false);
+        Wire("OnPopUpMessageEvent", goPopUp, "SetActive", true);
+        Wire("OnPopUpMessageEvent", textPopUp.GetComponent<LocalizedText>(), "SetLocalizedText");
+        Wire("OnTopLevelMeassageEvent", goTop, "SetActive", true);
+        Wire("OnTopLevelMeassageEvent", textTop.GetComponent<LocalizedText>(), "SetLocalizedText");
     }
 
     private static void BuildInputPrefab()
@@ -344,7 +346,7 @@ public static class Scenes
             Button button = AddButton(go, "char_" + sName.ToLower(), null, null);
             button.spriteState = new SpriteState { highlightedSprite = NewSprite("char_" + sName.ToLower() + "_selected") };
             UIButtonCharacter btnChar = Add<UIButtonCharacter>(go, ("m_eAssociatedCharacter", eChar), ("m_buttonsCollectibleSwapper", swapper));
-            Host.AddPersistentListener(Host.Get<UnityEngine.Events.UnityEventBase>(btnChar, "m_eventOnCharacterSelected"), heads, "SetButtonSelectionSpriteToCharHead", goMap);
+            Host.AddPersistentListener(Host.Get<UnityEventBase>(btnChar, "m_eventOnCharacterSelected"), heads, "SetButtonSelectionSpriteToCharHead", goMap);
             lButtons.Add(btnChar);
         }
         Add<CharacterSwapInput>(goMap, ("m_refaCharactersButtons", lButtons.ToArray()));
@@ -417,7 +419,7 @@ public static class Scenes
         foreach (var (sEvent, sMethod) in new[] { ("OnInputUpRecived", "MoveUp"), ("OnInputDownRecived", "MoveDown"), ("OnInputRightRecived", "MoveRight"),
             ("OnInputLeftRecived", "MoveLeft"), ("OnInputSpecialRecived", "UseAbility") })
             foreach (CharacterActionController character in aCharacters)
-                Host.AddPersistentListener(Host.Get<UnityEngine.Events.UnityEventBase>(forwarder, sEvent), character, sMethod);
+                Host.AddPersistentListener(Host.Get<UnityEventBase>(forwarder, sEvent), character, sMethod);
 
         GameObject goGrid = Create("Grid");
         FFTileMap tileMap = Add<FFTileMap>(goGrid, ("m_fHalfSizeOfOneTileUnit", kTileSize / 2.0f), ("tileGrid", new GroupTileGrid(4, 8)), ("charsToTrack", aCharacters));

@@ -33,7 +33,6 @@ namespace UnityEngine
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public void SetBool(int id, bool value) { m_dicParameters[id] = value; }
         public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
-        public int GetInteger(int id) { return Read<int>(id); }
         public void SetInteger(int id, int value) { m_dicParameters[id] = value; }
 
         public void SetTrigger(int id)

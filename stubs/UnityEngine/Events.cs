@@ -38,8 +38,6 @@ namespace UnityEngine.Events
         public void SetPersistentListenerState(int index, UnityEventCallState state) { m_lPersistentCalls[index].m_eCallState = state; }
 
         protected void AddRuntime(Delegate call) { m_lRuntimeCalls.Add(call); }
-        protected void RemoveRuntime(Delegate call) { m_lRuntimeCalls.Remove(call); }
-        public void RemoveAllListeners() { m_lRuntimeCalls.Clear(); }
 
         /// <summary>
         /// Persistent listeners first, then the run-time ones. A persistent method gets the event's
@@ -110,7 +108,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { AddRuntime(call); }
-        public void RemoveListener(UnityAction call) { RemoveRuntime(call); }
         public void Invoke() { InvokeAll(); }
     }
 
@@ -118,7 +115,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddRuntime(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveRuntime(call); }
         public void Invoke(T0 arg0) { InvokeAll(arg0); }
     }
 
@@ -126,7 +122,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) { AddRuntime(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { RemoveRuntime(call); }
         public void Invoke(T0 arg0, T1 arg1) { InvokeAll(arg0, arg1); }
     }
 
@@ -134,7 +129,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1, T2> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1, T2> call) { AddRuntime(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveRuntime(call); }
         public void Invoke(T0 arg0, T1 arg1, T2 arg2) { InvokeAll(arg0, arg1, arg2); }
     }
 }

@@ -197,7 +197,6 @@ namespace UnityEngine
         private Vector3 m_v3LocalPosition;
 
         public Transform parent { get { return m_trParent; } set { SetParent(value); } }
-        public int childCount { get { return m_lChildren.Count; } }
         public Transform GetChild(int index) { return m_lChildren[index]; }
         public Transform root { get { return ReferenceEquals(m_trParent, null) ? this : m_trParent.root; } }
 
