@@ -62,15 +62,22 @@ public static class Program
                 Steps(Count(aWords, 1));
                 break;
             case "press":
+            case "pad":
                 if (aWords.Length < 2 || !ms_dicActions.TryGetValue(aWords[1], out int iAction))
                 {
                     Console.WriteLine("Unknown action; one of: " + string.Join(", ", ms_dicActions.Keys));
                     break;
                 }
-                ReInput.SetButton(iAction, true);
+                ControllerType eFrom = aWords[0] == "pad" ? ControllerType.Joystick : ControllerType.Keyboard;
+                ReInput.SetButton(iAction, true, eFrom);
                 Steps(1);
-                ReInput.SetButton(iAction, false);
+                ReInput.SetButton(iAction, false, eFrom);
                 Steps(Count(aWords, 30));
+                break;
+            case "hold":
+            case "release":
+                for (int i = 1; i < aWords.Length; i++)
+                    Host.HoldButton(aWords[i], aWords[0] == "hold");
                 break;
             case "click":
                 GameObject goClicked = Find(aWords);
@@ -98,7 +105,7 @@ public static class Program
                 Console.Write(Host.Screen());
                 break;
             default:
-                Console.WriteLine("Unknown command; one of: wait [N], press ACTION [N], click NAME, select NAME, unplug, plug, look, quit");
+                Console.WriteLine("Unknown command; one of: wait [N], press ACTION [N], pad ACTION [N], hold NAME..., release NAME..., click NAME, select NAME, unplug, plug, look, quit");
                 break;
         }
     }

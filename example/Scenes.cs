@@ -143,7 +143,7 @@ public static class Scenes
 
     /// <summary>
     /// The overlay's panels, hidden in the prefab, each shown by its event and closed by the
-    /// overlay itself.
+    /// overlay itself. The pause panel picks its input hint at each opening.
     /// </summary>
     private static void BuildOverlayPrefab()
     {
@@ -157,6 +157,12 @@ public static class Scenes
         AddButton(Create("ResumeButton", goPause.transform), "btn_resume", overlay, "Callback_Resume");
         AddButton(Create("PauseToMapButton", goPause.transform), "btn_map", overlay, "Callback_ToMap");
         AddButton(Create("PauseToMenuButton", goPause.transform), "btn_menu", overlay, "Callback_ToMenu");
+        GameObject goPadHint = Create("PadHint", goPause.transform);
+        goPadHint.AddComponent<Text>().text = "(A) Select";
+        GameObject goKeyHint = Create("KeyboardHint", goPause.transform);
+        goKeyHint.AddComponent<Text>().text = "[Enter] Select";
+        Add<ShowWithInputDevice>(goPause, ("m_eInputDeviceRequired", EInputDevice.D_PAD), ("m_goaTargets", new GameObject[] { goPadHint }));
+        Add<ShowWithInputDevice>(goPause, ("m_eInputDeviceRequired", EInputDevice.D_KEYBOARD), ("m_goaTargets", new GameObject[] { goKeyHint }));
 
         GameObject goCompleted = Panel("CompletedPanel", root, false);
         AddText(Create("CompletedTitle", goCompleted.transform), "UI_LevelCompleted");
@@ -200,12 +206,6 @@ public static class Scenes
         ms_goInputPrefab.AddComponent<MenuInputDelayer>();
         ms_goInputPrefab.AddComponent<HideShowCursor>();
         ms_goInputPrefab.AddComponent<DoNotDestroyOnLoad>();
-        GameObject goPadHint = Create("PadHint", ms_goInputPrefab.transform);
-        goPadHint.AddComponent<Text>().text = "(A) Select";
-        GameObject goKeyHint = Create("KeyboardHint", ms_goInputPrefab.transform);
-        goKeyHint.AddComponent<Text>().text = "[Enter] Select";
-        Add<ShowWithInputDevice>(ms_goInputPrefab, ("m_eInputDeviceRequired", EInputDevice.D_PAD), ("m_goaTargets", new GameObject[] { goPadHint }));
-        Add<ShowWithInputDevice>(ms_goInputPrefab, ("m_eInputDeviceRequired", EInputDevice.D_KEYBOARD), ("m_goaTargets", new GameObject[] { goKeyHint }));
         GameObject goSafeArea = Create("SafeArea", ms_goInputPrefab.transform);
         goSafeArea.AddComponent<SafeArea.SafeAreaMain>().m_Platform = SafeArea.Platforms.Native1080p;
         Create("SafeAreaView", goSafeArea.transform).AddComponent<SafeArea.SafeAreaGame>();

@@ -132,17 +132,22 @@ public class GameJobTests
     }
 
     [Fact]
-    public void PauseStopsTheCharactersUntilResume()
+    public void PauseFromThePadStopsTheCharactersUntilResumeAndShowsTheDevicesHint()
     {
         using (ExampleRun run = new ExampleRun())
         {
-            string output = run.Run(ExampleScripts.ToMainMap + "click LevelButton1\nwait 60\npress pause\npress up\nlook\nclick ResumeButton\npress up\nlook\n");
+            string output = run.Run(ExampleScripts.ToMainMap + "click LevelButton1\nwait 60\npad pause\npress up\nlook\nclick ResumeButton\npress up\nlook\n"
+                + "press pause\nlook\n");
             var looks = ExampleRun.Looks(output);
 
             Assert.Contains("PauseTitle \"Paused\"", looks[0]);
+            Assert.Contains("PadHint", looks[0]);
+            Assert.DoesNotContain("KeyboardHint", looks[0]);
             Assert.Contains("Hero @(24, -72)", looks[0]);
             Assert.DoesNotContain("SharedOverlay", looks[1]);
             Assert.Contains("Hero @(24, -24)", looks[1]);
+            Assert.Contains("KeyboardHint", looks[2]);
+            Assert.DoesNotContain("PadHint", looks[2]);
         }
     }
 
@@ -158,6 +163,21 @@ public class GameJobTests
             Assert.Contains("PausePanel", looks[0]);
             Assert.DoesNotContain("ControllerMessage", looks[1]);
             Assert.Contains("PausePanel", looks[1]);
+        }
+    }
+
+    [Fact]
+    public void TheButtonComboTogglesTheSafeAreaBoxes()
+    {
+        using (ExampleRun run = new ExampleRun())
+        {
+            const string combo = "Fire1 Fire2 Fire3 Jump\n";
+            string output = run.Run("wait 5\nhold " + combo + "wait 2\nlook\nrelease " + combo + "wait 1\nhold " + combo + "wait 2\nlook\n");
+            var looks = ExampleRun.Looks(output);
+
+            Assert.Contains("GUI box \"Action Safe Area\" (64, 32, 1792, 1016)", looks[0]);
+            Assert.Contains("GUI box \"Title Safe Area\" (100, 40, 1720, 1000)", looks[0]);
+            Assert.DoesNotContain("GUI box", looks[1]);
         }
     }
 }

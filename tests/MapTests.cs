@@ -6,18 +6,19 @@ using Xunit;
 public class MapTests
 {
     [Fact]
-    public void NextAndPrevCycleTheCharactersAndTheMapFollows()
+    public void TheMenusOpenByKeyboardAndOneCharacterIsPickedAtATime()
     {
         using (ExampleRun run = new ExampleRun())
         {
-            string output = run.Run(ExampleScripts.ToMainMap + "press next\nlook\npress prev\npress prev\nlook\n");
+            string output = run.Run("wait 250\nselect StartButton\npress yes\nselect PlayButton\npress yes\n"
+                + "click NulanButton\nclick HaimButton\nwait 1\nlook\npress next\nlook\npress prev\nlook\n");
             var looks = ExampleRun.Looks(output);
 
-            Assert.Contains("NulanButton <char_nulan_selected>", looks[0]);
-            Assert.Contains("HeroButton <char_hero>\n", looks[0]);
-            Assert.Contains("LevelButton1 <lvl_normal>\n    Token <token_nulan>", looks[0]);
-            Assert.Contains("HaimButton <char_haim_selected>", looks[1]);
-            Assert.Contains("LevelButton1 <lvl_normal>\n    Token <token_haim>", looks[1]);
+            Assert.Contains("HeroButton <char_hero>\n  NulanButton <char_nulan>\n  HaimButton <char_haim_selected>", looks[0]);
+            Assert.Contains("LevelButton1 <lvl_normal>\n    Token <token_haim>", looks[0]);
+            Assert.Contains("HeroButton <char_hero_selected>\n  NulanButton <char_nulan>\n  HaimButton <char_haim>", looks[1]);
+            Assert.Contains("LevelButton1 <lvl_normal>\n    Token <token_hero>", looks[1]);
+            Assert.Contains("HeroButton <char_hero>\n  NulanButton <char_nulan>\n  HaimButton <char_haim_selected>", looks[2]);
         }
     }
 

@@ -63,7 +63,7 @@ namespace UnityEngine.UI
         public Sprite disabledSprite;
     }
 
-    public class Selectable : MonoBehaviour
+    public class Selectable : MonoBehaviour, IPointerDownHandler
     {
         [SerializeField] private bool m_Interactable = true;
         [SerializeField] private Navigation m_Navigation;
@@ -72,6 +72,15 @@ namespace UnityEngine.UI
         public Navigation navigation { get { return m_Navigation; } set { m_Navigation = value; } }
 
         public virtual bool IsInteractable() { return m_Interactable; }
+
+        /// <summary>
+        /// A pointer down on an interactable selectable makes it the selected object.
+        /// </summary>
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+            if (IsInteractable() && EventSystem.current != null)
+                EventSystem.current.SetSelectedGameObject(gameObject);
+        }
     }
 
     public class Button : Selectable, IPointerClickHandler, ISubmitHandler
@@ -162,6 +171,7 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerExitHandler> pointerExitHandler { get { return (h, e) => h.OnPointerExit((PointerEventData)e); } }
         public static EventFunction<ISelectHandler> selectHandler { get { return (h, e) => h.OnSelect(e); } }
         public static EventFunction<IDeselectHandler> deselectHandler { get { return (h, e) => h.OnDeselect(e); } }
+        public static EventFunction<ISubmitHandler> submitHandler { get { return (h, e) => h.OnSubmit(e); } }
 
         /// <summary>
         /// Calls every live enabled component of the target that handles the event; false when

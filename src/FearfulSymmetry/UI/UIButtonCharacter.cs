@@ -40,12 +40,14 @@ public class UIButtonCharacter : MonoBehaviour, IPointerDownHandler, IDeselectHa
 	}
 
 	/// <summary>
-	/// When the map opens, its buttons show the current selection; the level buttons are
+	/// When the map opens, its buttons show the current selection and the selected character's
+	/// button is the selected object, so picking another deselects it; the level buttons are
 	/// refreshed by the selected character's button.
 	/// </summary>
 	private void OnEnable() {
 		if( ( GameManager.CurrentCharacterSelection & m_eAssociatedCharacter ) != 0 /* != NONE */ ) {
 			SetSelectedSprite();
+			UIUtils.SetSelectedElement( gameObject );
 			m_buttonsCollectibleSwapper.SetAllButtonsCollectiblesTo( GameManager.CurrentCharacterSelection );
 		} else {
 			SetNormalSprite();
