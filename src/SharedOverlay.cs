@@ -90,9 +90,9 @@ public class SharedOverlay : SingletonComponent<SharedOverlay>
 
     public void OnEnable() {
         if( m_canvasComponent && !string.IsNullOrEmpty( m_sRenderCameraTag ) ) {
-            // FindGameObjectWithTag returns null when no object has the tag, so the GetComponent
-            // call would throw before the log below is reached.
-            Camera _renderCamera = GameObject.FindGameObjectWithTag( m_sRenderCameraTag ).GetComponent<Camera>();
+            // FindGameObjectWithTag returns null when no object has the tag; then there is no camera.
+            GameObject _goRenderCamera = GameObject.FindGameObjectWithTag( m_sRenderCameraTag );
+            Camera _renderCamera = _goRenderCamera ? _goRenderCamera.GetComponent<Camera>() : null;
 
             if( !_renderCamera ) {
                 Debug.LogError( "SHAREDOVERLAY: Camera " + m_sRenderCameraTag + " not found." );
@@ -166,6 +166,11 @@ public class SharedOverlay : SingletonComponent<SharedOverlay>
         // Children stay as they are, so the disconnect message stacks over any screen that is
         // already open.
         SharedOverlay.OpenOverlay( bDisableAllChildren: false );
+
+        // The pause menu freezes time, as ShowPauseMenu does
+        if( bOpenPauseMenu ) {
+            Time.timeScale = 0.0f;
+        }
 
         if( bOpenPauseMenu && SharedOverlay.Instance.OnPauseEvent != null ) {
             SharedOverlay.Instance.OnPauseEvent.Invoke();

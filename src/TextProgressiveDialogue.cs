@@ -32,12 +32,12 @@ public class TextProgressiveDialogue : MonoBehaviour
     private System.Collections.IEnumerator CoroutineProgressText( System.Action onTextCompleted = null ) {
         string strFullText = m_textComponent.text;
         float _fProgression = 0.0f;
-        int _iNextCharIndex = 0;
+        int _iNextCharIndex = -1;
         int _iCharInLastUpdate = 0; // Char index                nextChardex == _charsPerFrame + lastCharIndex (supp. charpersecond is not updated while text is progressing)
         m_textComponent.text = string.Empty;
 
-        // The loop stops once the last index is reached; a text of length 0 or 1 shows nothing and
-        // the completion callback runs at once.
+        // The loop stops once the last index is reached; an empty text shows nothing and the
+        // completion callback runs at once.
         while( _iNextCharIndex < strFullText.Length - 1 ) {
             // Yielding before rather than after doesn't yeld delay in text
             yield return null;

@@ -152,17 +152,21 @@ public class GameJobTests
     }
 
     [Fact]
-    public void UnpluggingTheJoystickShowsTheMessageUntilItIsBack()
+    public void UnpluggingTheJoystickPausesAndShowsTheMessageUntilItIsBack()
     {
         using (ExampleRun run = new ExampleRun())
         {
-            string output = run.Run(ExampleScripts.ToMainMap + "click LevelButton1\nwait 60\nunplug\nwait 2\nlook\nplug\nwait 3\nlook\n");
+            string output = run.Run(ExampleScripts.ToMainMap + "click LevelButton1\nwait 60\npress up 5\nunplug\nwait 30\nlook\nplug\nwait 3\nlook\n"
+                + "click ResumeButton\nwait 30\nlook\n");
             var looks = ExampleRun.Looks(output);
 
             Assert.Contains("ControllerMessage \"Controller disconnected", looks[0]);
             Assert.Contains("PausePanel", looks[0]);
+            Assert.Contains("Hero @(24, -72)", looks[0]);
             Assert.DoesNotContain("ControllerMessage", looks[1]);
             Assert.Contains("PausePanel", looks[1]);
+            Assert.Contains("Hero @(24, -72)", looks[1]);
+            Assert.Contains("Hero @(24, -24)", looks[2]);
         }
     }
 

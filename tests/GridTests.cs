@@ -51,7 +51,7 @@ public class GridTests
     }
 
     [Fact]
-    public void BoundsOfOddSizesStopOneShortOfTheLastColumnAndRow()
+    public void BoundsOfOddSizesReachTheLastColumnAndRow()
     {
         TileMap.TileMap map = NewMap<TileMap.TileMap>(5, 3);
         GameObject go = new GameObject("GridTests tile");
@@ -59,19 +59,20 @@ public class GridTests
         Tile tile = go.AddComponent<Tile>();
 
         Assert.True(map.AreCoordsInsideGrid(-2, -1));
-        Assert.True(map.AreCoordsInsideGrid(1, 0));
-        Assert.False(map.AreCoordsInsideGrid(2, 0));
+        Assert.True(map.AreCoordsInsideGrid(2, 1));
+        Assert.False(map.AreCoordsInsideGrid(3, 0));
         Assert.False(map.AreCoordsInsideGrid(-3, 0));
-        Assert.False(map.AreCoordsInsideGrid(0, 1));
+        Assert.False(map.AreCoordsInsideGrid(0, 2));
         Assert.False(map.AreCoordsInsideGrid(0, -2));
 
+        map.AddReferencedTileToGrid(tile, 2, 0);
         TextWriter previous = Console.Out;
         StringWriter log = new StringWriter();
         Console.SetOut(log);
-        try { map.AddReferencedTileToGrid(tile, 2, 0); }
+        try { map.AddReferencedTileToGrid(tile, 3, 0); }
         finally { Console.SetOut(previous); }
-        Assert.Contains("Error: TILE MAP: Could not add Tile to out-of-bound position 2 0", log.ToString());
-        Assert.Empty(map.tileGrid[4, 1].list);
+        Assert.Contains("Error: TILE MAP: Could not add Tile to out-of-bound position 3 0", log.ToString());
+        Assert.Same(tile, map.tileGrid[4, 1].list[0]);
     }
 
     [Fact]

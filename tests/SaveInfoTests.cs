@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Xml;
 using FearfulSymmetry;
 using SaveSystem;
 using Xunit;
@@ -82,6 +83,23 @@ public class SaveInfoTests
         Assert.Equal(0.5f, volume.GetVolume(VolumeSettingsInfo.EVolumeGroups.VOL_MUSIC));
         Assert.Same(volume, data.GetInfo<VolumeSettingsInfo>());
         Assert.Equal(7, data.InfoList.Count);
+    }
+
+    [Fact]
+    public void AnEmptyDictionaryElementIsReadPastLikeAFullOne()
+    {
+        XmlReader reader = XmlReader.Create(new StringReader("<r><d /><d><item><k><int>1</int></k><v><int>2</int></v></item></d></r>"));
+        reader.MoveToContent();
+        reader.Read();
+        XmlSerializableDictionary<int, int> empty = new XmlSerializableDictionary<int, int>();
+        XmlSerializableDictionary<int, int> full = new XmlSerializableDictionary<int, int>();
+
+        empty.ReadXml(reader);
+        full.ReadXml(reader);
+
+        Assert.Empty(empty);
+        Assert.Equal(2, full[1]);
+        Assert.Equal(XmlNodeType.EndElement, reader.NodeType);
     }
 
     [Fact]

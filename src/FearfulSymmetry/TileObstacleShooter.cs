@@ -27,13 +27,13 @@ namespace FearfulSymmetry
 		/// </summary>
 		private List<FFProjectile> m_lProjectilesFreedOnDespawn = new List<FFProjectile>();
 
-		public void ShootProjectile()
+		public FFProjectile ShootProjectile()
 		{
 			FFProjectile projectile = m_projectilePoolComp.Get();
 			if (projectile == null)
 			{
 				Debug.LogWarning("SHOOTER: the pool of the shooter in " + Coord.x + "," + Coord.y + " is empty, nothing is shot.");
-				return;
+				return null;
 			}
 
 			projectile.transform.position = gameObject.transform.position;
@@ -47,6 +47,7 @@ namespace FearfulSymmetry
 			}
 
 			projectile.gameObject.SetActive(true);
+			return projectile;
 		}
 
 		public void FreeProjectile(FFProjectile projectile)

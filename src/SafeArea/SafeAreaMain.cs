@@ -81,7 +81,7 @@ namespace SafeArea {
 			// not flip it every frame.
 			if (!oldMagicCombo && HaveMagicButtonCombo()) {
 			
-				m_SafeZoneEnabled   = !m_SafeZoneEnabled;
+				m_SafeZoneEnabled   = !ShowInGameView;
 				// Overwrites the inspector ShowInGameView value, so the toggle wins once used.
 				ShowInGameView      = m_SafeZoneEnabled;
 			}

@@ -48,9 +48,11 @@ namespace SaveSystem{
 			XmlSerializer keySerializer = new XmlSerializer (typeof (TKey));
 			XmlSerializer valueSerializer = new XmlSerializer (typeof (TValue));
 			
-			// If we reached a "dead-end" node there is nothing else to do, return.
-			if (reader.IsEmptyElement)
+			// If we reached a "dead-end" node there is nothing else to read: go past it and return.
+			if (reader.IsEmptyElement) {
+				reader.Read ();
 				return;
+			}
 			
 			// Jump to the next node
 			reader.Read ();

@@ -189,9 +189,9 @@ namespace TileMap{
 		public bool AreCoordsInsideGrid(int x, int y){
 			int halfWidth = tileGrid.Width / 2;
 			int halfHeight = tileGrid.Height / 2;
-			// Valid x runs from -W/2 to W/2-1. For an odd width of 5, that is -2 to 1, so the last
-			// column is unreachable.
-			return x >= -halfWidth && x <= halfWidth-1  && y >= -halfHeight && y <= halfHeight-1;
+			// Valid x runs from -W/2 to W-W/2-1, as GetGroupTilesAt indexes. For an odd width of 5,
+			// that is -2 to 2.
+			return x >= -halfWidth && x <= tileGrid.Width-halfWidth-1  && y >= -halfHeight && y <= tileGrid.Height-halfHeight-1;
 		}
 
 		[ContextMenu("PrintGrid")]

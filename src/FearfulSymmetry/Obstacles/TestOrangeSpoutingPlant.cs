@@ -87,15 +87,17 @@ namespace FearfulSymmetry.Obstacles
         [ContextMenu("MANUAL SHOOT")]
         public void DEBUG_MANUAL_SHOOT()
         {
-            ShootProjectile();
+            DEBUGLISTPRJSPAWNED.Add(ShootProjectile());
         }
 
         [ContextMenu("MANUAL RECHARGE")]
         public void DEBUG_MANUAL_RECHARGE()
         {
+            // Skips failed shots and projectiles already back in the pool
             foreach (var projs in DEBUGLISTPRJSPAWNED)
             {
-                FreeProjectile(projs);
+                if (projs != null && projs.gameObject.activeSelf)
+                    FreeProjectile(projs);
             }
             DEBUGLISTPRJSPAWNED.Clear();
         }
@@ -105,7 +107,7 @@ namespace FearfulSymmetry.Obstacles
             // Shoots once per second until step-out stops it.
             while (true)
             {
-                ShootProjectile();
+                DEBUGLISTPRJSPAWNED.Add(ShootProjectile());
                 yield return new WaitForSeconds(1);
             }
         }
