@@ -34,7 +34,7 @@ public class GenericPool<TMonoBehaviour> : MonoBehaviour where TMonoBehaviour : 
 			//Instantiating the pool objects
 			for(int i = 0; i < m_oaPool.Length; i++){
 				
-				m_oaPool[i] = ((GameObject)Instantiate(m_oPrototype, this.gameObject.transform)).GetComponent<TMonoBehaviour>();
+				m_oaPool[i] = Instantiate(m_oPrototype, this.gameObject.transform).GetComponent<TMonoBehaviour>();
 				m_iaAvailableObj[i] = i; // We store each index
 				
 				m_oaPool[i].gameObject.SetActive(false);

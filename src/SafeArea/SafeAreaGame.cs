@@ -47,8 +47,8 @@ namespace SafeArea {
 
 			SafeAreaDefinition	def = m_SafeArea;
 
-			float	resolutionX	= (float)Screen.width;
-			float	resolutionY	= (float)Screen.height;
+			float	resolutionX	= Screen.width;
+			float	resolutionY	= Screen.height;
 
 			if (!def.Percentile) {
 

@@ -245,7 +245,7 @@ namespace SaveSystem{
 		/// <param name="character">Character to be checked.</param>
 		public bool ContainsUnlockedCharacter(FearfulSymmetry.ECharacters character){
 			// The result is true if any of the passed character bits is unlocked.
-			return (bool)( (m_eUnlockedCharacter & character) != 0 );
+			return (m_eUnlockedCharacter & character) != 0;
 
 		}
 

@@ -41,8 +41,8 @@ namespace TileMap{
 
 				// The passed tile itself is moved, not a copy of it. Adding the same tile twice
 				// places it in two cells.
-				GameObject goToAdd = (objecttoinsert as UnityEngine.Component).gameObject;
-				goToAdd.transform.position = (Vector3)GridCoordsToWorldPosition(x, y);
+				GameObject goToAdd = objecttoinsert.gameObject;
+				goToAdd.transform.position = GridCoordsToWorldPosition(x, y);
 
 				Tile agm = goToAdd.GetComponent<Tile>();
 				agm.Coord = new Str2DCoordIndexed(x, y);
@@ -65,7 +65,7 @@ namespace TileMap{
 		}
 
 		public virtual void PostionGameObjectOnGrid(GameObject go, int x, int y){
-			go.transform.position = (Vector3)GridCoordsToWorldPosition(x, y);
+			go.transform.position = GridCoordsToWorldPosition(x, y);
 		}
 
 
