@@ -34,16 +34,16 @@ public class ChangeHighlightSpriteToCharHead : MonoBehaviour
     {
         SpriteState newSpriteState = new SpriteState();
 
-        foreach( UIButtonLevel go in MapPanel.GetComponentsInChildren<UIButtonLevel>() )
+        foreach( UIButtonLevel buttonLevel in MapPanel.GetComponentsInChildren<UIButtonLevel>() )
         {
-            newSpriteState = go.GetComponent<Button>().spriteState;
+            newSpriteState = buttonLevel.GetComponent<Button>().spriteState;
             newSpriteState.highlightedSprite = m_dictCharHeadSpr[ GameManager.LastSelectedChar ];
             newSpriteState.pressedSprite = m_dictCharHeadSpr[ GameManager.LastSelectedChar ];
 
-            go.GetComponent<Button>().spriteState = newSpriteState;
+            buttonLevel.GetComponent<Button>().spriteState = newSpriteState;
             // The image is resized to the sprite it currently shows, so sizing follows whatever
             // sprite is active at the moment of the call.
-            go.GetComponent<Image>().SetNativeSize();
+            buttonLevel.GetComponent<Image>().SetNativeSize();
         }
     }
 }

@@ -82,8 +82,8 @@ namespace FearfulSymmetry
 			// their lookups need tiles at other coordinates.
 			for (int y = 0; y < tileGrid.Height; ++y)
 				for (int x = 0; x < tileGrid.Width; ++x)
-					foreach (TileObstacle character in tileGrid[x, y].FilterAllTypes<TileObstacle>())
-						character.OnTileMapAddition(this);
+					foreach (TileObstacle obstacle in tileGrid[x, y].FilterAllTypes<TileObstacle>())
+						obstacle.OnTileMapAddition(this);
 
 			// The intro must start last, after every listener and callback has been wired up.
 			GameManager.CurrentLevelState.StartCharactersIntro();

@@ -165,34 +165,34 @@ namespace SaveSystem{
 			
 			//ADD YOUR INFO TO SERIALIZABLE COLLECTION
 			//INITIALIZE TO DEFAULT VALUES THEIR FIELDS
-			CrossCollectiblesInfo ccInfo = new CrossCollectiblesInfo();
-			CompletedLevelsInfo ccInfo2 = new CompletedLevelsInfo();
-			UnlockedLevelsInfo ccInfo3 = new UnlockedLevelsInfo();
-			UnlockedCharactersInfo ccInfo4 = new UnlockedCharactersInfo();
-			VolumeSettingsInfo ccInfo5 = new VolumeSettingsInfo();
-			LastLvlCompletedInfo ccInfo6 = new LastLvlCompletedInfo();
-			LastBonusLvlCompletedInfo ccInfo7 = new LastBonusLvlCompletedInfo();
+			CrossCollectiblesInfo crossCollectiblesInfo = new CrossCollectiblesInfo();
+			CompletedLevelsInfo completedLevelsInfo = new CompletedLevelsInfo();
+			UnlockedLevelsInfo unlockedLevelsInfo = new UnlockedLevelsInfo();
+			UnlockedCharactersInfo unlockedCharactersInfo = new UnlockedCharactersInfo();
+			VolumeSettingsInfo volumeSettingsInfo = new VolumeSettingsInfo();
+			LastLvlCompletedInfo lastLvlCompletedInfo = new LastLvlCompletedInfo();
+			LastBonusLvlCompletedInfo lastBonusLvlCompletedInfo = new LastBonusLvlCompletedInfo();
 			//ADD YOUR INFO: CREATION. YOU LOSE: NO MORE AWAKE, AND START AND REFERENCES TO THE GAME OBJECT
 
 
-			ccInfo.SetDefaultValues();//INITIALIZE TO DEFAULT VALUES THEIR FIELDS
-			ccInfo2.SetDefaultValues();
-			ccInfo3.SetDefaultValues();
-			ccInfo4.SetDefaultValues();
-			ccInfo5.SetDefaultValues();
-			ccInfo6.SetDefaultValues();
-			ccInfo7.SetDefaultValues();
+			crossCollectiblesInfo.SetDefaultValues();//INITIALIZE TO DEFAULT VALUES THEIR FIELDS
+			completedLevelsInfo.SetDefaultValues();
+			unlockedLevelsInfo.SetDefaultValues();
+			unlockedCharactersInfo.SetDefaultValues();
+			volumeSettingsInfo.SetDefaultValues();
+			lastLvlCompletedInfo.SetDefaultValues();
+			lastBonusLvlCompletedInfo.SetDefaultValues();
 			//ADD YOUR INFO: INITIALIZATION
 
 
 
-			m_lInfo.Add(ccInfo);//ADD YOUR INFO TO SERIALIZABLE COLLECTION
-			m_lInfo.Add(ccInfo2);
-			m_lInfo.Add(ccInfo3);
-			m_lInfo.Add(ccInfo4);
-			m_lInfo.Add(ccInfo5);
-			m_lInfo.Add(ccInfo6);
-			m_lInfo.Add(ccInfo7);
+			m_lInfo.Add(crossCollectiblesInfo);//ADD YOUR INFO TO SERIALIZABLE COLLECTION
+			m_lInfo.Add(completedLevelsInfo);
+			m_lInfo.Add(unlockedLevelsInfo);
+			m_lInfo.Add(unlockedCharactersInfo);
+			m_lInfo.Add(volumeSettingsInfo);
+			m_lInfo.Add(lastLvlCompletedInfo);
+			m_lInfo.Add(lastBonusLvlCompletedInfo);
 			//ADD YOUR INFO: ADD TO COLLECTION
 
 

@@ -44,13 +44,13 @@ namespace TileMap{
 				GameObject goToAdd = objecttoinsert.gameObject;
 				goToAdd.transform.position = GridCoordsToWorldPosition(x, y);
 
-				Tile agm = goToAdd.GetComponent<Tile>();
-				agm.Coord = new Str2DCoordIndexed(x, y);
+				Tile tileToAdd = goToAdd.GetComponent<Tile>();
+				tileToAdd.Coord = new Str2DCoordIndexed(x, y);
 
-				GetGroupTilesAt(x, y).list.Add(agm);
+				GetGroupTilesAt(x, y).list.Add(tileToAdd);
 
 
-				agm.OnTileMapAddition(this);
+				tileToAdd.OnTileMapAddition(this);
 
 			}
 			else{

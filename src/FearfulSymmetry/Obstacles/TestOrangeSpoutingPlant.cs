@@ -94,10 +94,10 @@ namespace FearfulSymmetry.Obstacles
         public void DEBUG_MANUAL_RECHARGE()
         {
             // Skips failed shots and projectiles already back in the pool
-            foreach (var projs in DEBUGLISTPRJSPAWNED)
+            foreach (var projectile in DEBUGLISTPRJSPAWNED)
             {
-                if (projs != null && projs.gameObject.activeSelf)
-                    FreeProjectile(projs);
+                if (projectile != null && projectile.gameObject.activeSelf)
+                    FreeProjectile(projectile);
             }
             DEBUGLISTPRJSPAWNED.Clear();
         }
