@@ -20,8 +20,8 @@ public class DisableOnPlatform : MonoBehaviour
 
     public bool DisableConditionsAreMet()
     {
-        // A value of zero means no platform is selected, and the object is never disabled.
-        if (m_eOnPlatform == 0)
+        // P_NONE means no platform is selected, and the object is never disabled.
+        if (m_eOnPlatform == EPlatforms.P_NONE)
             return false;
         if (m_eOnPlatform == EPlatforms.P_ANY)
             return true;
@@ -31,11 +31,7 @@ public class DisableOnPlatform : MonoBehaviour
         {
             // The current platform is always taken as PC, so only P_PC, P_ANY and P_EDITORONLY
             // disable the object.
-            EPlatforms platform = EPlatforms.P_NONE;
-
-            platform = EPlatforms.P_PC;
-            
-            return platform == m_eOnPlatform;
+            return EPlatforms.P_PC == m_eOnPlatform;
         }
     }
 }

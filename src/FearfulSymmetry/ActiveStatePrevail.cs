@@ -20,12 +20,12 @@ namespace FearfulSymmetry
             bool bIsOn = animator.GetBool(TileObstaclesAnimatorParameters.On);
 
             //2) Clear all the ISSUED COMMANDS
-            animator.SetBool("bIssuedActivation", false);
-            animator.SetBool("bIssuedDeactivation", false);
+            animator.SetBool(TileObstaclesAnimatorParameters.IssuedActivation, false);
+            animator.SetBool(TileObstaclesAnimatorParameters.IssuedDeactivation, false);
 
             //3) establish current state
             bool bNewOnState = bIssuedActivation || (!bIssuedDeactivation && bIsOn);
-            animator.SetBool("bOn", bNewOnState);
+            animator.SetBool(TileObstaclesAnimatorParameters.On, bNewOnState);
         }
     }
 }
